@@ -1,0 +1,12 @@
+namespace LibTessDotNet
+{
+    /// <summary>
+    /// Original keeps the input winding order.
+    /// </summary>
+    public enum ContourOrientation
+    {
+        Original,
+        Clockwise,
+        CounterClockwise,
+    }
+}
