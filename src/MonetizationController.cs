@@ -91,7 +91,7 @@ public class MonetizationController : MonoBehaviour {
     /// <summary>
     /// Shows a helper rewarded ad.
     /// </summary>
-    public static void ShowHelperAd(string tag, string filterName) {
+    public static void ShowHelperAd(string tag, string filterName = null) {
         if (!HelperEnabled) return;
         try {
             AdsorbAds.ShowHelperAd(tag, filterName);
