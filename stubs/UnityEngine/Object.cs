@@ -313,10 +313,11 @@ namespace UnityEngine
 				return;
 			foreach (Transform child in transform.children.ToArray())
 				child.gameObject.DestroyNow();
-			foreach (Component c in components.ToArray())
+			foreach (Component c in components.Skip(1).ToArray())
 				c.DestroyNow();
 			if (transform.parentTransform != null)
 				transform.parentTransform.children.Remove(transform);
+			transform.destroyed = true;
 			FrameLoop.sceneObjects.Remove(this);
 			destroyed = true;
 		}
