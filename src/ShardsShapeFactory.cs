@@ -75,12 +75,16 @@ public class ShardsShapeFactory : IShapeFactory
 		
 		float x0 = row2 * pieceSizeX;
 		float y0 = row1 * pieceSizeY;
+		// The far corners are computed as the neighbours compute their near ones, so a shared
+		// corner gets the very same coordinates and seed.
+		float x1 = (row2 + 1) * pieceSizeX;
+		float y1 = (row1 + 1) * pieceSizeY;
 		
 		return  new Vector2[] {
 			Perturbe(x0, y0), 
-			Perturbe(x0, y0 + pieceSizeY), 
-			Perturbe(x0 + pieceSizeX, y0 + pieceSizeY), 
-			Perturbe(x0 + pieceSizeX, y0)
+			Perturbe(x0, y1), 
+			Perturbe(x1, y1), 
+			Perturbe(x1, y0)
 		};
 	}
 

@@ -87,7 +87,8 @@ public class EconomyTests : SceneTest
 	// Checks the prize of the segment the wheel stopped on, picked as Pinwheel picks it; true on the jackpot
 	static bool AssertGranted(Pinwheel wheel, int rubies, int lives)
 	{
-		float z = wheel.transform.localRotation.eulerAngles.z;
+		// Rounded: the second branch stops on whole degrees, some exactly on a segment's edge
+		float z = Mathf.Round(wheel.transform.localRotation.eulerAngles.z * 100f) / 100f;
 		Pinwheel.PrizeOffer won = wheel.Prizes[(int)Mathf.Floor((z - 5f + 360f) % 360f / 45f)];
 		bool jackpot = won.pointType == "jackpot";
 		if (jackpot)
@@ -329,7 +330,7 @@ public class EconomyTests : SceneTest
 	{
 		var (wheel, _, _) = Wheel();
 		bool jackpot = false, prize = false;
-		for (int i = 0; i < 40 && !(jackpot && prize); i++)
+		for (int i = 0; i < 30; i++)
 		{
 			int rubies = Rubies, lives = Lives;
 			wheel.Spin();
@@ -411,7 +412,6 @@ public class EconomyTests : SceneTest
 	[Fact]
 	public void Payments_LogsQueuedUntilDebugTextAttaches()
 	{
-		PaymentsManager.LogFunction = null;
 		Menu();
 		Frames(1);
 		DebugText debug = Make<DebugText>("Debug", t => t.TextField = Txt("Log"));

@@ -27,6 +27,12 @@ public abstract class SceneTest : IDisposable
 		MonetizationController.SuccessAdAvailable = MonetizationController.HelperAdAvailable = MonetizationController.NeutralAdAvailable = false;
 		MonetizationController.onHelperAdFailed = MonetizationController.onHelperAdSuccess = null;
 		MonetizationController.onNeutralAdFailed = MonetizationController.onNeutralAdSuccess = null;
+		MonetizationController.onSuccessAdFailed = MonetizationController.onSuccessAdSuccess = null;
+		MonetizationController.InterstitialsEnabled = MonetizationController.SuccessEnabled = MonetizationController.HelperEnabled = true;
+		MonetizationController.NeutralEnabled = MonetizationController.IapEnabled = MonetizationController.NewsletterEnabled = true;
+		MonetizationController.IapFree = false;
+		PaymentsManager.LogFunction = null;
+		ClearStatics(typeof(PaymentsManager), "QueuedLogs");
 		GlobalData.SetCurrentLevel(1);
 		GlobalData.SetCurrentPicture(-1);
 		GlobalData.gameMode = GlobalData.GameMode.LEVEL_MODE;
@@ -37,7 +43,8 @@ public abstract class SceneTest : IDisposable
 
 	static void ClearStatics(Type type, string field)
 	{
-		((System.Collections.IDictionary)type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		object value = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		value.GetType().GetMethod("Clear").Invoke(value, null);
 	}
 
 	public void Dispose()
