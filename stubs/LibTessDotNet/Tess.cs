@@ -49,14 +49,11 @@ namespace LibTessDotNet
         }
 
         /// <summary>
-        /// Only ElementType.Polygons with polySize 3. The output vertices carry no Data, so
-        /// combineCallback is never called.
+        /// Gives triangles (ElementType.Polygons with polySize 3) for the EvenOdd, NonZero, Positive
+        /// and Negative rules. The output vertices carry no Data, so combineCallback is never called.
         /// </summary>
         public void Tessellate(WindingRule windingRule, ElementType elementType, int polySize = 3, CombineCallback combineCallback = null)
         {
-            if (elementType != ElementType.Polygons || polySize != 3 || windingRule == WindingRule.AbsGeqTwo)
-                throw new NotSupportedException("Only polygons of 3 vertices with the EvenOdd, NonZero, Positive or Negative rule");
-
             // The union applies the winding rule (FillRule has the same first four members), so
             // Triangulate gets clean outlines and holes.
             Paths64 filled = Clipper.Union(_contours, (FillRule)windingRule);

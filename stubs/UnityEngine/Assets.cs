@@ -47,10 +47,6 @@ namespace UnityEngine
 				pixels[y * width + x] = color;
 		}
 
-		public void Apply()
-		{
-		}
-
 		// Decodes PNG or JPEG bytes; the texture takes the image's size. Row 0 is the bottom.
 		public bool LoadImage(byte[] data)
 		{
@@ -76,13 +72,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int depth;
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 		}
 	}
 
@@ -170,7 +163,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[0];
 
 		public Material sharedMaterial
@@ -203,7 +195,6 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 	}
 
 	// Sized to the mesh when added, as the engine does.
@@ -434,11 +425,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop()
-		{
-			playing = false;
-		}
-
 		public bool IsAlive(bool withChildren = true)
 		{
 			if (isPlaying)
@@ -497,16 +483,6 @@ namespace UnityEngine
 			Console.WriteLine(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Console.WriteLine("Warning: " + message);
-		}
-
-		public static void LogError(object message)
-		{
-			Console.WriteLine("Error: " + message);
-		}
-
 		// There is no renderer: each segment is logged on one line.
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
 		{
@@ -515,7 +491,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Int, float and string preferences, kept in a JSON file under Application.persistentDataPath.
+	/// Int and string preferences, kept in a JSON file under Application.persistentDataPath.
 	/// Save writes it, and so does the end of the program, as when the engine quits.
 	/// </summary>
 	public static class PlayerPrefs
@@ -555,11 +531,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
@@ -570,19 +541,9 @@ namespace UnityEngine
 			Values[key] = JsonSerializer.SerializeToElement(value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = JsonSerializer.SerializeToElement(value);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Values[key] = JsonSerializer.SerializeToElement(value);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
 		}
 
 		public static void DeleteAll()
@@ -656,21 +617,13 @@ namespace UnityEngine
 	/// </summary>
 	public class WWW
 	{
-		public readonly string url;
-		public readonly byte[] bytes;
-		public readonly string error;
+		readonly byte[] bytes;
 
 		public WWW(string url)
 		{
-			this.url = url;
-			try
-			{
-				bytes = File.ReadAllBytes(new Uri(url).LocalPath);
-			}
-			catch (Exception e)
-			{
-				error = e.Message;
-			}
+			Uri uri = new Uri(url);
+			if (uri.IsFile && File.Exists(uri.LocalPath))
+				bytes = File.ReadAllBytes(uri.LocalPath);
 		}
 
 		public bool isDone

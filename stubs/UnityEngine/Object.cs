@@ -98,11 +98,6 @@ namespace UnityEngine
 			return copy;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Instantiate((Object)original);
-		}
-
 		internal virtual void DestroyNow()
 		{
 			destroyed = true;
@@ -121,10 +116,6 @@ namespace UnityEngine
 		bool active = true;
 
 		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{
@@ -341,11 +332,6 @@ namespace UnityEngine
 		// Called once the component sits on its GameObject, for the engine's own components.
 		internal virtual void Added()
 		{
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
 		}
 
 		public T GetComponent<T>()

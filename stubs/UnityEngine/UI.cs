@@ -33,11 +33,6 @@ namespace UnityEngine.Events
 			listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			listeners.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (UnityAction call in listeners.ToArray())
