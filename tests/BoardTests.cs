@@ -206,22 +206,10 @@ public class BoardTests : SceneTest
 	[Fact]
 	public void J24_DebugDrawing_OutlinesAndOffsetsAsDebugLines()
 	{
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		string[] pieceLines, factoryLines;
-		try
-		{
-			JigsawDebugHelpers.DrawPiece(new JigsawGrid(2, 2, 1, 1, 0.4f, 0.1f, 3).Pieces[0], Color.clear);
-			pieceLines = log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
-			log.GetStringBuilder().Clear();
-			ShapeFactoryDebugger.DebugDrawShapeFactory(new ShardsShapeFactory(1, 1, 0), 2, 2);
-			factoryLines = log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
+		string[] pieceLines = Out(() => JigsawDebugHelpers.DrawPiece(new JigsawGrid(2, 2, 1, 1, 0.4f, 0.1f, 3).Pieces[0], Color.clear))
+			.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+		string[] factoryLines = Out(() => ShapeFactoryDebugger.DebugDrawShapeFactory(new ShardsShapeFactory(1, 1, 0), 2, 2))
+			.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 		// Color.clear picks one light colour for the whole piece, starting at its top-left corner
 		Color c = JigsawDebugHelpers.color;
 		Assert.True(c.r >= 0.5f && c.g >= 0.5f && c.b >= 0.5f);

@@ -55,16 +55,6 @@ public class EconomyTests : SceneTest
 		PlayerPrefs.SetString(key, DateTime.Now.AddSeconds(seconds).Ticks.ToString());
 	}
 
-	static string Out(Action action)
-	{
-		TextWriter was = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); }
-		finally { Console.SetOut(was); }
-		return log.ToString();
-	}
-
 	static (Pinwheel wheel, WheelTimerController icon, WheelPanelController panel) Wheel()
 	{
 		AnimationCurve linear = AnimationCurve.Linear(0, 0, 1, 1);

@@ -76,6 +76,17 @@ public abstract class SceneTest : IDisposable
 			FrameLoop.Step(step);
 	}
 
+	// What the action writes to the log (standard output)
+	protected static string Out(Action action)
+	{
+		TextWriter was = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(was); }
+		return log.ToString();
+	}
+
 	protected static int Rubies
 	{
 		get { return PointController.GetInstance("rubies").GetBalance(); }
