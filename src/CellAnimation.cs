@@ -33,7 +33,7 @@ public class CellAnimation : MonoBehaviour {
 
 	void Start () {
         ClosedQuaternion = CellDoor.localRotation;
-        InitialPosition = transform.localPosition;
+        InitialPosition = transform.position;
         InitialPiecePosition = PiecePositioner.transform.localPosition;
         FocusPiecePosition = PiecePositioner.transform.localPosition + new Vector3(0f, 0f, 0.6f);
 	}

@@ -111,8 +111,14 @@ public static class DgArtManager
     /// <returns></returns>
     public static DgMaterial GetMenuMaterial(MaterialType preferredType = MaterialType.Unlit)
     {
-        // Builds a new unlit material on every call and never caches it.
-        return GetUnlitMaterial(MenuTexture);
+        // Built once and cached; the controller is relinked if it was destroyed with a scene.
+        if (!materialCache.ContainsKey("menu"))
+        {
+            materialCache["menu"] = GetUnlitMaterial(MenuTexture);
+        }
+
+        materialCache["menu"].LinkToAccelerometer();
+        return materialCache["menu"];
     }
 
 
@@ -130,7 +136,11 @@ public static class DgArtManager
         if (material != null && material.IsDestroyed)
         {
             // Only Live materials get a null watcher, so only they are dropped here, once their
-            // camera object is gone.
+            // camera object is gone: with their controller and their render texture, which is
+            // always the main texture.
+            material.UnlinkFromAccelerometer();
+            GameObject.Destroy(material.mainTexture);
+            GameObject.Destroy(material);
             RemoveSceneMaterialFromCache(sceneNumber, preferredType);
             material = null;
         }

@@ -122,7 +122,7 @@ public partial class MeshFactory
 				newPoints[i / 2 - 1] = intersectPoint;
 			else
 			{
-				Vector2 copy = new Vector2(line2P2.x / imageSize.x, line2P2.y / imageSize.y);
+				Vector2 copy = new Vector2(line2P1.x / imageSize.x, line2P1.y / imageSize.y);
 				newPoints[i / 2 - 1] = copy;
 			}
 		}

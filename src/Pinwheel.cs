@@ -33,6 +33,9 @@ public class Pinwheel : MonoBehaviour {
 
     [ContextMenu("Spin")]
     public void Spin() {
+        //  No spin, and so no ad, while the wheel is counting down
+        if (!TimerController.GetInstance("wheel_of_fortune").timerTriggered()) return;
+
         //  See if a neutral ad is available
         if (MonetizationController.NeutralAdAvailable) {
             MonetizationController.onNeutralAdFailed = OnAdFailed;

@@ -81,6 +81,13 @@ public class PointController
 	//check for timed refills
 	void CheckRefills()
 	{
+		//start the refill clock the first time, so time before it isn't credited
+		if (!PlayerPrefs.HasKey("__pointRefillDate." + type))
+		{
+			PlayerPrefs.SetString("__pointRefillDate." + type, DateTime.Now.Ticks.ToString());
+			return;
+		}
+
 		//do we need to refill?
 		int refills = GetRefillsDue();
 		
@@ -137,8 +144,8 @@ public class PointController
 		if (elapsed.TotalSeconds < secondsBetweenRefills)
 			return 0;
 		
-		// With no stored refill date the elapsed time runs from tick zero, which is huge, so the
-		// cap in CheckRefills is what bounds the result.
+		// CheckRefills stores a refill date before it asks, so the elapsed time never runs from
+		// tick zero.
 		return Mathf.FloorToInt((float)elapsed.TotalSeconds / secondsBetweenRefills);
 	}
 	
@@ -156,9 +163,9 @@ public class PointController
 		//see if we have time to refill
 		TimeSpan elapsed = (GetLastTimedRefill().AddSeconds(secondsBetweenRefills)) - DateTime.Now;
 
-		// Only minutes and seconds are shown, so hours are dropped, and an overdue refill shows
-		// negative parts.
-		return elapsed.Minutes.ToString() + ":" + elapsed.Seconds.ToString().PadLeft(2, '0');
+		// Whole minutes and seconds, so an interval over an hour shows e.g. 90:00; an overdue
+		// refill shows negative parts.
+		return ((int)elapsed.TotalMinutes).ToString() + ":" + elapsed.Seconds.ToString().PadLeft(2, '0');
 	}
 	
 	//register instances of PointTextController on this
@@ -192,6 +199,12 @@ public class PointController
 	public int GetBalance()
 	{
 		return balance;
+	}
+	
+	//get the maximum balance, 0 when there is none
+	public int GetMaximumBalance()
+	{
+		return maximumBalance;
 	}
 	
 	//see if we can spend a number of points

@@ -58,13 +58,12 @@ public class RefillLivesDialogController : MonoBehaviour {
 	public void BuyAllLives()
 	{
 		PointController points = PointController.GetInstance("rubies");
-		if (points.Spend(RubiesPerRefill))
+		//give the player all lives, up to the cap; nothing is spent when they are full
+		PointController lives = PointController.GetInstance("lives");
+		int missingLives = lives.GetMaximumBalance() - lives.GetBalance();
+		if (missingLives > 0 && points.Spend(RubiesPerRefill))
 		{
-			//give the player all lives
-			PointController lives = PointController.GetInstance("lives");
-			// Adds five lives directly; Add is not limited by the lives cap, so the balance can
-			// exceed it.
-			lives.Add(5);
+			lives.Add(missingLives);
 		}
 	}
 }

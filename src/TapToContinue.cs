@@ -8,8 +8,8 @@ public class TapToContinue : MonoBehaviour
 
 	void Update ()
 	{
-		// Fires every frame while a touch is held, not once per tap.
-		if (Input.GetMouseButtonDown(0) || Input.touchCount > 0)
+		// Fires once per tap: on the frame a touch begins, not while it is held.
+		if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
 			Callback.Invoke();
 	}
 }

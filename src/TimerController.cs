@@ -60,7 +60,7 @@ public class TimerController
 	public string getCountdownText()
 	{
 		TimeSpan elapsed = getTimeUntilTimer();
-		// Hours and days are dropped, so a timer over an hour displays only its minutes part.
-		return elapsed.Minutes.ToString() + ":" + elapsed.Seconds.ToString().PadLeft(2, '0');
+		// Whole minutes and seconds, so a timer over an hour shows e.g. 90:00.
+		return ((int)elapsed.TotalMinutes).ToString() + ":" + elapsed.Seconds.ToString().PadLeft(2, '0');
 	}
 }

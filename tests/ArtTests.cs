@@ -160,9 +160,13 @@ public class ArtTests : SceneTest
 		UnityEngine.Object.Destroy(LiveCamera().gameObject);
 		Frames(1);
 		Assert.True(first.IsDestroyed);
+		Texture firstTarget = first.mainTexture;
 		DgMaterial second = DgArtManager.GetSceneMaterial(0, MaterialType.Live);
 		Assert.NotSame(first, second);
 		Assert.Same(LiveCamera().targetTexture, second.mainTexture);
+		// The old material and its render texture are released
+		Frames(1);
+		Assert.True(first == null && firstTarget == null);
 	}
 
 	[Fact]

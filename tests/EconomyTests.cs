@@ -161,6 +161,7 @@ public class EconomyTests : SceneTest
 	public void J11_RefillLives_BuyOneAndAllForRubies_HelperAdWhenShort()
 	{
 		Menu(21);
+		SetupLives();
 		RefillLivesDialogController d = Make<RefillLivesDialogController>("RefillLives", c =>
 		{
 			c.RefillOneButton = Btn("One");
@@ -170,10 +171,14 @@ public class EconomyTests : SceneTest
 		});
 		Frames(1);
 		Assert.Equal(("5", "16", true, true), (d.RefillOneButtonText.text, d.RefillAllButtonText.text, d.RefillOneButton.interactable, d.RefillAllButton.interactable));
+		// Lives full: nothing to refill, nothing spent
+		d.BuyAllLives();
+		Assert.Equal((21, 5), (Rubies, Lives));
+		PointController.GetInstance("lives").Spend(3);
 		d.BuyOneLife();
 		d.BuyAllLives();
 		Frames(1);
-		Assert.Equal((0, 6), (Rubies, Lives));
+		Assert.Equal((0, 5), (Rubies, Lives));
 		Assert.False(d.RefillOneButton.interactable || d.RefillAllButton.interactable);
 		int asked = 0;
 		MonetizationController.onHelperAdFailed = () => asked++;
@@ -286,6 +291,9 @@ public class EconomyTests : SceneTest
 	[Fact]
 	public void PointController_RefillsDueKeepRemainder_CappedAtMaximum()
 	{
+		// No refill date yet: the clock starts now, nothing is credited since year one
+		Make<PointsSetup>("Stars", p => { p.PointType = "stars"; p.SecondsBetweenRefills = 300; });
+		Assert.Equal(0, PointController.GetInstance("stars").GetBalance());
 		SetupLives();
 		PointController lives = PointController.GetInstance("lives");
 		lives.Spend(3);

@@ -36,7 +36,7 @@ public abstract class SceneTest : IDisposable
 		GlobalData.SetCurrentLevel(1);
 		GlobalData.SetCurrentPicture(-1);
 		GlobalData.gameMode = GlobalData.GameMode.LEVEL_MODE;
-		Input.touchCount = 0;
+		Input.touches = new Touch[0];
 		Input.mouseButtonDown[0] = false;
 		Input.acceleration = Vector3.zero;
 	}

@@ -137,8 +137,11 @@ public class ScriptTests : SceneTest
 		Input.mouseButtonDown[0] = true;
 		Frames(1);
 		Input.mouseButtonDown[0] = false;
-		Input.touchCount = 1;
+		Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
 		Frames(1);
+		// The finger stays down: still one tap
+		Input.touches = new[] { new Touch { phase = TouchPhase.Stationary } };
+		Frames(2);
 		Assert.Equal(2, taps);
 	}
 

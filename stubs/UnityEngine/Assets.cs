@@ -444,13 +444,34 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static Vector3 acceleration;
-		public static int touchCount;
+		public static Touch[] touches = new Touch[0];
 		public static bool[] mouseButtonDown = new bool[3];
+
+		public static int touchCount
+		{
+			get { return touches.Length; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return touches[index];
+		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
 			return mouseButtonDown[button];
 		}
+	}
+
+	public struct Touch
+	{
+		public TouchPhase phase;
+	}
+
+	public enum TouchPhase
+	{
+		Began,
+		Stationary
 	}
 
 	public static class Application
